@@ -15,7 +15,7 @@ using NordaVia.ViewModels;
 
 namespace NordaVia.Views
 {
-    public class ServersPanelView : UserControl
+    public partial class ServersPanelView : UserControl
     {
         private ServersPanelViewModel vm;
 

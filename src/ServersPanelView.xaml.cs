@@ -5,18 +5,9 @@ using Avalonia.Markup.Xaml;
 namespace NordaVia.Views
 {
     /// <summary>
-    /// Shows either the server list or the notice, switched by ServersFound.
+    /// Shows either the server list or the notice, switched by ServerManager.NoServersFound.
     /// </summary>
-    public class ServersPanelView : UserControl
+    public partial class ServersPanelView : UserControl
     {
-        public ServersPanelView()
-        {
-            this.InitializeComponent();
-        }
-
-		private void InitializeComponent()
-		{
-			global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
-		}
 	}
 }
