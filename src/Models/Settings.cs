@@ -10,6 +10,10 @@ namespace NordaVia.Models
     public class Settings
     {
         public string ServerListUrl { get; set; }
+        public string NewsUrl { get; set; }
+        public string SiteUrl { get; set; }
+        public string SupportUrl { get; set; }
+        public string ReportUrl { get; set; }
 
         public static Settings Load()
             => JsonSerializer.Deserialize<Settings>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json")));

@@ -7,8 +7,11 @@ namespace NordaVia.ViewModels
     {
         public MainWindowViewModel(Settings settings)
         {
+            NewsPanel = new NewsPanelViewModel(settings);
             ServersPanel = new ServersPanelViewModel(new ServerManager(settings.ServerListUrl));
         }
+
+        public NewsPanelViewModel NewsPanel { get; }
 
         public ServersPanelViewModel ServersPanel { get; }
     }
