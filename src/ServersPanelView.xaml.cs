@@ -9,5 +9,5 @@ namespace NordaVia.Views
     /// </summary>
     public partial class ServersPanelView : UserControl
     {
-	}
+    }
 }
