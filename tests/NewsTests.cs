@@ -54,6 +54,18 @@ namespace NordaVia.Tests
         }
 
         [AvaloniaFact]
+        public async Task VideoButtonsDoNothingWhenTheFeedHasNoVideos()
+        {
+            using var hub = new TestHub();
+            hub.Put("news.json", """{ "Changelog": "Fixed the lights." }""");
+            var vm = new NewsPanelViewModel(new Settings { NewsUrl = hub.Url + "news.json" });
+            await TestHub.Until(() => vm.Changelog != null);
+            await vm.NextVideo.Execute();
+            await vm.PastVideo.Execute();
+            Assert.Null(vm.BackGroundImage);
+        }
+
+        [AvaloniaFact]
         public async Task LinkButtonsOpenTheirOwnAddressInTheBrowser()
         {
             var bin = Directory.CreateTempSubdirectory().FullName;

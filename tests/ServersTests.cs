@@ -35,6 +35,16 @@ namespace NordaVia.Tests
             Assert.Contains(window.GetVisualDescendants().OfType<TextBlock>(), t => t.Text == "Alpha");
         }
 
+        [Fact]
+        public async Task AServerThatCannotBePingedIsListedWithoutAPing()
+        {
+            using var hub = new TestHub();
+            hub.Put("servers.json", """[{ "Name": "Gamma" }, { "Name": "Delta", "Address": "nohost.invalid" }]""");
+            var manager = new ServerManager(hub.Url + "servers.json");
+            await manager.RefreshAsync();
+            Assert.All(await manager.Servers.FirstAsync(), s => Assert.Null(s.Ping));
+        }
+
         [AvaloniaFact]
         public async Task RefreshEmptiesTheListAndShowsTheNoticeWhenTheHubFails()
         {

@@ -52,7 +52,7 @@ namespace NordaVia.Models
                 var reply = await new Ping().SendPingAsync(server.Address, 1000);
                 server.Ping = reply.Status == IPStatus.Success ? reply.RoundtripTime : null;
             }
-            catch (PingException e)
+            catch (Exception e) when (e is PingException or ArgumentException)
             {
                 Log.Warning(e, "Could not ping {Address}", server.Address);
             }

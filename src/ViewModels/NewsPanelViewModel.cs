@@ -50,7 +50,7 @@ namespace NordaVia.ViewModels
             {
                 var news = JsonSerializer.Deserialize<News>(await Http.GetStringAsync(newsUrl));
                 Changelog = news.Changelog;
-                videos = news.Videos;
+                videos = news.Videos ?? videos;
             }
             catch (Exception e) when (e is HttpRequestException or JsonException or TaskCanceledException)
             {
